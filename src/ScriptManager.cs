@@ -106,6 +106,7 @@ public class ScriptManager : MonoBehaviour {
 		if (startTimer) {
 			CheckTimer ();
 		}
+		SetKillStreakText ();
 	}
 
 	public void DoFade(){
