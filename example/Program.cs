@@ -63,7 +63,7 @@ public static class Program
 			Step($"tutorial skipped (done before): hint shown {Scenes.hint.activeSelf}");
 		}
 
-		Hold("Vertical", 1.8f);
+		Hold("Vertical", 1.4f);
 		Step($"walk to the marker: human shown {Scenes.human.activeSelf}, robot shown {Scenes.robot.activeSelf} at {Scenes.robot.transform.position}");
 		Host.Run(3f);
 		Step($"enemy comes: {Vector3.Distance(Scenes.enemy.transform.position, Scenes.robot.transform.position):0.0} away");

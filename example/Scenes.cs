@@ -146,9 +146,17 @@ public static class Scenes
 		manager.player = robot = Hero("Robot", true, gm, prefabs);
 		car = manager.Car = Make("Sport Coupe", null, false, "Player");
 		car.AddComponent<Rigidbody>();
+		Box(car, false, 2);
 		var carHealth = car.AddComponent<Health>();
 		carHealth.isCar = true;
-		car.AddComponent<Explosion>();
+		carHealth.gameManager = gm;
+		carHealth.playerHealthBar = healthBar;
+		carHealth.armorHealthBar = armorBar;
+		carHealth.bloodScreenObj = bloodScreen;
+		car.AddComponent<ApplyDamageScript>().healthController = carHealth;
+		var blast = car.AddComponent<Explosion>();
+		blast.explosionFx = Make("ExplosionFx", prefabs);
+		blast.explosionFxSound = Make("ExplosionSound", prefabs);
 		for (int i = 0; i < 7; i++)
 		{
 			Make("Part" + i, car);
@@ -157,7 +165,7 @@ public static class Scenes
 		GameObject level = Make("Level1", null, false);
 		manager.levels = new[] { level };
 		Make("StartPoint", level, true, "StartPoint", 10);
-		DestinationReached marker = Marker("Marker", level, true, 10, gm);
+		DestinationReached marker = Marker("Marker", level, true, 8, gm);
 		DestinationReached final = Marker("FinalMarker", level, false, 30, gm);
 		final.isFinalTask = true;
 		marker.nextTask = marker.Robot = robot;
