@@ -349,6 +349,7 @@ namespace UnityEngine
 		{
 			ClearScene();
 			pendingScene = null;
+			loadTime = 0f;
 			Time.timeScale = 1f;
 			PlayerPrefs.Clear();
 		}
