@@ -56,21 +56,26 @@ public static class Scenes
 		}
 	}
 
-	static GameObject Hero(string name, bool active, GameObject gm, GameObject prefabs)
+	static Health Body(GameObject obj, float size, GameObject gm)
 	{
-		GameObject hero = Make(name, null, active, "Player");
-		hero.AddComponent<Rigidbody>();
-		Box(hero, false, 1);
-		hero.AddComponent<Animator>();
-		hero.AddComponent<AudioSource>();
-		var health = hero.AddComponent<Health>();
-		health.isPlayer = true;
+		obj.AddComponent<Rigidbody>();
+		Box(obj, false, size);
+		obj.AddComponent<Animator>();
+		obj.AddComponent<AudioSource>();
+		var health = obj.AddComponent<Health>();
 		health.gameManager = gm;
 		health.playerHealthBar = healthBar;
 		health.armorHealthBar = armorBar;
 		health.bloodScreenObj = bloodScreen;
 		health.swordHitClips = new AudioClip[0];
-		hero.AddComponent<ApplyDamageScript>().healthController = health;
+		obj.AddComponent<ApplyDamageScript>().healthController = health;
+		return health;
+	}
+
+	static GameObject Hero(string name, bool active, GameObject gm, GameObject prefabs)
+	{
+		GameObject hero = Make(name, null, active, "Player");
+		Body(hero, 1, gm).isPlayer = true;
 		hero.AddComponent<HeroCtrl>().crossHair = crossHair;
 		var shooting = hero.AddComponent<ShootingScript>();
 		shooting.rayOrigin = Make("Origin", hero).transform;
@@ -145,15 +150,7 @@ public static class Scenes
 		follow.target = (human = Hero("Human", false, gm, prefabs)).transform;
 		manager.player = robot = Hero("Robot", true, gm, prefabs);
 		car = manager.Car = Make("Sport Coupe", null, false, "Player");
-		car.AddComponent<Rigidbody>();
-		Box(car, false, 2);
-		var carHealth = car.AddComponent<Health>();
-		carHealth.isCar = true;
-		carHealth.gameManager = gm;
-		carHealth.playerHealthBar = healthBar;
-		carHealth.armorHealthBar = armorBar;
-		carHealth.bloodScreenObj = bloodScreen;
-		car.AddComponent<ApplyDamageScript>().healthController = carHealth;
+		Body(car, 2, gm).isCar = true;
 		var blast = car.AddComponent<Explosion>();
 		blast.explosionFx = Make("ExplosionFx", prefabs);
 		blast.explosionFxSound = Make("ExplosionSound", prefabs);
@@ -178,17 +175,9 @@ public static class Scenes
 
 		enemy = Make("Enemy", null, true, "AI", 24);
 		enemy.layer = LayerMask.NameToLayer("AI");
-		enemy.AddComponent<Rigidbody>();
-		Box(enemy, false, 1);
+		Body(enemy, 1, gm).enemyHealthBar = Make("EnemyHealthBar", enemy);
 		enemy.AddComponent<NavMeshAgent>();
-		enemy.AddComponent<Animator>();
-		enemy.AddComponent<AudioSource>();
 		enemy.AddComponent<bl_MiniMapItem>();
-		var enemyHealth = enemy.AddComponent<Health>();
-		enemyHealth.gameManager = gm;
-		enemyHealth.enemyHealthBar = Make("EnemyHealthBar", enemy);
-		enemyHealth.swordHitClips = new AudioClip[0];
-		enemy.AddComponent<ApplyDamageScript>().healthController = enemyHealth;
 		enemy.AddComponent<FollowPlayer>().totalTargets = new[] { robot.transform, car.transform, human.transform };
 
 		GameObject cutSceneCam = Make("CutSceneCamera", null, true, "MainCamera");
