@@ -103,15 +103,13 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 		public Transform transform => collider.transform;
-		public Vector3 point;
 	}
 
 	public static class LayerMask
 	{
 		public static int NameToLayer(string layerName) =>
-			Array.IndexOf(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "AI" }, layerName);
+			Array.IndexOf(new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "AI" }, layerName);
 	}
 
 	public static class Physics
@@ -172,7 +170,7 @@ namespace UnityEngine
 				if (t >= 0 && t <= best)
 				{
 					best = t;
-					hitInfo = new RaycastHit { collider = c, distance = t, point = origin + ray.direction * t };
+					hitInfo = new RaycastHit { collider = c };
 				}
 			}
 			return hitInfo.collider != null;
