@@ -47,7 +47,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+			var copy = new GameObject(source.name);
 			copy.SetActive(source.activeSelf);
 			copy.transform.SetParent(parent, false);
 			map[source] = copy;
@@ -85,7 +85,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f)
 		{
-			Host.destroys.Add((((obj as Component)?.gameObject) ?? (GameObject)obj, t));
+			Host.destroys.Add(((GameObject)obj, t));
 		}
 	}
 
@@ -127,8 +127,8 @@ namespace UnityEngine
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public T GetComponentInChildren<T>() => transform.GetComponentsInChildren<T>().FirstOrDefault();
 
-		public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.Alive && o.activeInHierarchy && o.name == name);
-		public static GameObject FindGameObjectWithTag(string tag) => Host.objects.FirstOrDefault(o => o.Alive && o.activeInHierarchy && o.tag == tag);
+		public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+		public static GameObject FindGameObjectWithTag(string tag) => Host.objects.FirstOrDefault(o => o.activeInHierarchy && o.tag == tag);
 	}
 
 	public class Component : Object
@@ -140,7 +140,7 @@ namespace UnityEngine
 		public override string name { get => owner.name; set => owner.name = value; }
 		public string tag { get => owner.tag; set => owner.tag = value; }
 
-		internal override bool Alive => !destroyed && owner.Alive;
+		internal override bool Alive => owner.Alive;
 
 		public bool CompareTag(string value) => owner.tag == value;
 		public T GetComponent<T>() => owner.GetComponent<T>();
