@@ -71,6 +71,24 @@ public class DamageTests : GameTest
 	}
 
 	[Fact]
+	public void TheLastKillCompletesTheLevelAndAnExplodingEnemyGoesAfterTwoSeconds()
+	{
+		MainGame();
+		Scenes.enemy.GetComponent<Health>().canExplode = true;
+		var blast = Scenes.enemy.AddComponent<Explosion>();
+		(blast.explosionFx, blast.explosionFxSound) = (Scenes.Make("Fx"), Scenes.Make("Boom"));
+		Host.Run(1.1f);
+		Scenes.manager.killCount = 2;
+		Scenes.enemy.GetComponent<ApplyDamageScript>().ApplyDamage(100);
+
+		Assert.True(Scenes.manager.levelcomplete);
+		Assert.Equal(0.6f, Time.timeScale);
+		Assert.NotNull(GameObject.Find("Fx(Clone)"));
+		Host.Run(3.4f);
+		Assert.False(Scenes.enemy);
+	}
+
+	[Fact]
 	public void AnExplosionPushesAndDamagesBodiesAndCarsThirteenTimes()
 	{
 		MainGame();
