@@ -139,6 +139,7 @@ public static class Scenes
 		follow.distance = 4;
 		follow.height = 3;
 		follow.viewAngle = 10;
+		(follow.yAimMin, follow.yAimMax, follow.yMin, follow.yMax) = (20, 5, 30, 0);
 		Make("DestinationLight");
 		GameObject joystick = manager.Joystick = Make("Joystick");
 		var touch = joystick.AddComponent<TouchController>();

@@ -65,7 +65,7 @@ public class ApplyDamageScript : MonoBehaviour
 		{
 			healthBar.value = healthController.health / startingHealth;
 		}
-		if ((bool)armorBar)
+		if ((bool)armorBar && startingArmorHealth > 0f)
 		{
 			armorBar.value = healthController.armorHealth / startingArmorHealth;
 		}

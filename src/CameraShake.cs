@@ -26,8 +26,8 @@ public class CameraShake : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Jitters around the rest position until the duration runs out. After that, the current
-	/// position becomes the new rest position.
+	/// Jitters around the rest position until the duration runs out, then goes back to it. After
+	/// that, the current position becomes the new rest position.
 	/// </summary>
 	private void Update()
 	{
@@ -35,6 +35,7 @@ public class CameraShake : MonoBehaviour
 		{
 			camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
 			shakeDuration -= Time.deltaTime * decreaseFactor;
+			if (shakeDuration <= 0f) camTransform.localPosition = originalPos;
 		}
 		else
 		{

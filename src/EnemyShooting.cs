@@ -124,7 +124,7 @@ public class EnemyShooting : MonoBehaviour {
 
 			}
 		}
-		else
+		else if (!die)
 		{
 			anim.SetBool("shoot", false);
 			GetComponent<AudioSource>().Stop();
@@ -325,7 +325,7 @@ public class EnemyShooting : MonoBehaviour {
 		
 		// The last kill plays a slow motion camera shot before the level completes, so this object
 		// stays alive until that ends.
-		if (gameMgr.killCount >= gameMgr.totalKillCount)
+		if (gameMgr.killCount == gameMgr.totalKillCount)
 		{
 			StartCoroutine(WaitForChangingCamera(3));
 		}

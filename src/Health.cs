@@ -117,7 +117,7 @@ public class Health : MonoBehaviour {
 		// the target is met.
 		gameMgr.killCount++;
 
-		if (gameMgr.killCount >= gameMgr.totalKillCount)
+		if (gameMgr.killCount == gameMgr.totalKillCount)
 		{
 			Time.timeScale = 0.6f;
 			SetBlackScreenOnSides();

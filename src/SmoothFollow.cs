@@ -26,26 +26,22 @@ public class SmoothFollow : MonoBehaviour {
 	void Update(){
 		float _x = CFInput.GetAxis ("Mouse Y");
 		if (pController.isAimed) {
-			// Mouse Y moves the pitch only inside the current range; yAimMax and yMax are the
+			// Mouse Y moves the pitch, kept inside the current range; yAimMax and yMax are the
 			// lower bounds despite the names.
-			if (viewAngle >= yAimMax && viewAngle <= yAimMin) {
-				viewAngle -= _x;
+			viewAngle -= _x;
 
-				if (viewAngle < yAimMax) {
-					viewAngle = yAimMax;
-				} else if (viewAngle > yAimMin) {
-					viewAngle = yAimMin;
-				}
+			if (viewAngle < yAimMax) {
+				viewAngle = yAimMax;
+			} else if (viewAngle > yAimMin) {
+				viewAngle = yAimMin;
 			}
 		} else if (!pController.isAimed) {
-			if (viewAngle >= yMax && viewAngle <= yMin) {
-				viewAngle -= _x;
+			viewAngle -= _x;
 
-				if (viewAngle < yMax) {
-					viewAngle = yMax;
-				} else if (viewAngle > yMin) {
-					viewAngle = yMin;
-				}
+			if (viewAngle < yMax) {
+				viewAngle = yMax;
+			} else if (viewAngle > yMin) {
+				viewAngle = yMin;
 			}
 
 		}

@@ -77,9 +77,12 @@ public class DamageTests : GameTest
 		Scenes.enemy.GetComponent<Health>().canExplode = true;
 		var blast = Scenes.enemy.AddComponent<Explosion>();
 		(blast.explosionFx, blast.explosionFxSound) = (Scenes.Make("Fx"), Scenes.Make("Boom"));
+		GameObject extra = Object.Instantiate(Scenes.enemy, Vector3.zero, Quaternion.identity);
 		Host.Run(1.1f);
 		Scenes.manager.killCount = 2;
 		Scenes.enemy.GetComponent<ApplyDamageScript>().ApplyDamage(100);
+		extra.GetComponent<ApplyDamageScript>().ApplyDamage(100);
+		Assert.Equal(1, Count(Printed, "level Complete"));
 
 		Assert.True(Scenes.manager.levelcomplete);
 		Assert.Equal(0.6f, Time.timeScale);

@@ -83,16 +83,19 @@ public class EnemyTests : GameTest
 	{
 		MainGame();
 		EnemyShooting gun = Gunman();
-		gun.range = 0;
+		EnemyShooting extra = Gunman();
+		gun.range = extra.range = 0;
 		Host.Run(0.1f);
 		Scenes.manager.killCount = 2;
 		gun.SendMessage("ApplyDamage", 100f, SendMessageOptions.DontRequireReceiver);
+		extra.SendMessage("ApplyDamage", 100f, SendMessageOptions.DontRequireReceiver);
 		Host.Run(0.6f);
 
 		Assert.True(gun.die);
+		Assert.True(gun.GetComponent<AudioSource>().isPlaying);
 		Assert.False(gun.transform.FindChild("Bone").GetComponent<Rigidbody>().isKinematic);
 		Assert.False(gun.muzzle.GetComponent<Renderer>().enabled);
-		Assert.Equal(3, Scenes.manager.killCount);
+		Assert.Equal(4, Scenes.manager.killCount);
 		var follow = Scenes.mainCam.GetComponent<SmoothFollow>();
 		Assert.Equal((0.6f, gun.transform, 180f), (Time.timeScale, follow.target, follow.angle));
 		Assert.True(gun.incomingEffect.activeSelf);
@@ -101,6 +104,7 @@ public class EnemyTests : GameTest
 		Host.Run(5.1f);
 		Assert.Equal(Scenes.robot.transform.FindChild("Origin"), follow.target);
 		Assert.True(Scenes.manager.levelcomplete);
+		Assert.Equal(1, Count(Printed, "level Complete"));
 	}
 
 	[Fact]

@@ -131,7 +131,6 @@ public class HeroTests : GameTest
 		MainGame();
 		var follow = Scenes.mainCam.GetComponent<SmoothFollow>();
 		follow.target = Scenes.robot.transform;
-		(follow.yAimMin, follow.yAimMax, follow.yMin, follow.yMax) = (20, 5, 30, 0);
 		Host.Run(4f);
 		Vector3 cam = Scenes.mainCam.transform.position;
 		Assert.Equal(6f, cam.z, 1);
@@ -148,6 +147,11 @@ public class HeroTests : GameTest
 		CFInput.axes["Mouse Y"] = -1;
 		Host.Run(1f);
 		Assert.Equal(30f, follow.viewAngle);
+		CFInput.heldButtons.Clear();
+		Host.Run(0.1f);
+		CFInput.heldButtons.Add("Fire2");
+		Host.Run(1f);
+		Assert.Equal(20f, follow.viewAngle);
 
 		follow.canShake = true;
 		Host.Run(0.55f);
@@ -166,9 +170,7 @@ public class HeroTests : GameTest
 		Host.Run(0.1f);
 		Assert.NotEqual(Vector3.zero, cam.transform.localPosition);
 		Host.Run(0.5f);
-		Vector3 rest = cam.transform.localPosition;
-		Host.Run(0.5f);
 		Assert.Equal(0f, shake.shakeDuration);
-		Assert.Equal(rest, cam.transform.localPosition);
+		Assert.Equal(Vector3.zero, cam.transform.localPosition);
 	}
 }
