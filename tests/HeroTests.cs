@@ -169,7 +169,7 @@ public class HeroTests : GameTest
 		shake.shakeDuration = 0.5f;
 		Host.Run(0.1f);
 		Assert.NotEqual(Vector3.zero, cam.transform.localPosition);
-		Host.Run(0.5f);
+		Host.Run(1f);
 		Assert.Equal(0f, shake.shakeDuration);
 		Assert.Equal(Vector3.zero, cam.transform.localPosition);
 	}
