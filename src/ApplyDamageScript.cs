@@ -61,15 +61,15 @@ public class ApplyDamageScript : MonoBehaviour
 			healthController.health = 0f;
 			healthController.Dead();
 		}
-		if ((bool)healthBar)
+		if (healthBar)
 		{
 			healthBar.value = healthController.health / startingHealth;
 		}
-		if ((bool)armorBar && startingArmorHealth > 0f)
+		if (armorBar && startingArmorHealth > 0f)
 		{
 			armorBar.value = healthController.armorHealth / startingArmorHealth;
 		}
-		else if ((bool)healthPivot)
+		else if (healthPivot)
 		{
 			// Enemy bars shrink only along x. This runs only when there is no armour bar.
 			healthPivot.transform.localScale = new Vector3(healthController.health / startingHealth, 1f, 1.52f);
@@ -142,10 +142,10 @@ public class ApplyDamageScript : MonoBehaviour
 			{
 				healthController.source.Play();
 			}
-			if ((bool)healthController.hitParticle)
+			if (healthController.hitParticle)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(healthController.hitParticle, base.transform.position, Quaternion.identity);
-				UnityEngine.Object.Destroy(gameObject, 1f);
+				GameObject particle = Instantiate(healthController.hitParticle, transform.position, Quaternion.identity);
+				Destroy(particle, 1f);
 			}
 		}
 	}

@@ -52,7 +52,7 @@ public class CreateTutorial : MonoBehaviour
 		else
 		{
 			transformerBtn.SetActive(false);
-			base.transform.GetChild(0).gameObject.SetActive(true);
+			transform.GetChild(0).gameObject.SetActive(true);
 			if (canDisableButtons)
 			{
 				DisableButtons();

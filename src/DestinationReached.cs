@@ -48,12 +48,12 @@ public class DestinationReached : MonoBehaviour
 			else
 			{
 				nextTask.SetActive(true);
-				Object.Destroy(base.gameObject, 1f);
-				if ((bool)objToOpen)
+				Destroy(gameObject, 1f);
+				if (objToOpen)
 				{
 					objToOpen.SetActive(true);
 				}
-				if ((bool)objToClose)
+				if (objToClose)
 				{
 					// Control moves to nextTask. It keeps the old health, takes the camera and the
 					// minimap target, and gets the first two touch zones shown.
@@ -74,7 +74,7 @@ public class DestinationReached : MonoBehaviour
 				{
 					Gm.GetComponent<ScriptManager>().DoFade();
 				}
-				if ((bool)GetComponent<bl_MiniMapItem>())
+				if (GetComponent<bl_MiniMapItem>())
 				{
 					GetComponent<bl_MiniMapItem>().DestroyItem(true);
 				}
@@ -92,7 +92,7 @@ public class DestinationReached : MonoBehaviour
 				nextTask.SetActive(true);
 				// 7 seconds outlasts the 6-second wait. Destroying sooner would stop the coroutine
 				// before the AI gets its new target.
-				Object.Destroy(base.gameObject, 7f);
+				Destroy(gameObject, 7f);
 				SetTarget(other.gameObject);
 			}
 			GetComponent<BoxCollider>().enabled = false;

@@ -194,7 +194,7 @@ public class EnemyShooting : MonoBehaviour {
 	void InstantiatePrefab(GameObject prefab, Transform origin, Vector3 direction)
 	{
 		GameObject prefabInst;
-		prefabInst = (GameObject)Instantiate(prefab, origin.position, prefab.transform.rotation);
+		prefabInst = Instantiate(prefab, origin.position, prefab.transform.rotation);
 		// Prefabs with a Rigidbody are pushed toward the player; the rest are parented so they
 		// follow the enemy.
 		if (prefabInst.GetComponent<Rigidbody>()) prefabInst.GetComponent<Rigidbody>().AddForce(direction * bulletForce, ForceMode.Impulse);
@@ -373,7 +373,7 @@ public class EnemyShooting : MonoBehaviour {
 	void BloodEffect()
 	{
 		GameObject bloodInst;
-		bloodInst = (GameObject)(Instantiate(bloodObj, transform.position + new Vector3(0, 1, 0), transform.rotation));
+		bloodInst = Instantiate(bloodObj, transform.position + new Vector3(0, 1, 0), transform.rotation);
 		Destroy(bloodInst, 2);
 	}
 }

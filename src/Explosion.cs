@@ -49,14 +49,14 @@ public class Explosion : MonoBehaviour {
 	void InstantiateExplosionFx()
 	{
 		GameObject explosion;
-		explosion = (GameObject)Instantiate(explosionFx, transform.position, Quaternion.identity);
+		explosion = Instantiate(explosionFx, transform.position, Quaternion.identity);
 		Destroy(explosion, 2);
 	}
 
 	void InstantiateSound()
 	{
 		GameObject soundObj;
-		soundObj = (GameObject)Instantiate(explosionFxSound, transform.position, Quaternion.identity);
+		soundObj = Instantiate(explosionFxSound, transform.position, Quaternion.identity);
 		Destroy(soundObj, 2);
 	}
 }

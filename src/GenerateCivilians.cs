@@ -30,7 +30,7 @@ public class GenerateCivilians : MonoBehaviour {
 			int wayNo = UnityEngine.Random.Range(0, path.waypoints.Length);
 			Transform wayPoint =  path.waypoints[wayNo];
 
-			GameObject civ = (GameObject)Instantiate(civs[UnityEngine.Random.Range(0, civs.Length)], wayPoint.position, Quaternion.identity);
+			GameObject civ = Instantiate(civs[UnityEngine.Random.Range(0, civs.Length)], wayPoint.position, Quaternion.identity);
 			splineMove move = civ.GetComponent<splineMove>();
 			move.pathContainer = path;
 			move.startPoint = wayNo;

@@ -61,7 +61,7 @@ public class GenerateEnemies : MonoBehaviour
 
             Vector3 pos = spawnPoints[i].position;
 
-            GameObject objCopy = (GameObject)Instantiate(ObjectToGenerate, pos, Quaternion.identity);
+            GameObject objCopy = Instantiate(ObjectToGenerate, pos, Quaternion.identity);
             if (humanPlayer)
             {
                 // Index 2 must exist in the prefab's FollowPlayer.totalTargets array, or this

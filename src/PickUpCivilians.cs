@@ -51,7 +51,7 @@ public class PickUpCivilians : MonoBehaviour {
 	}
 
 	void Fade(){
-		GameObject debris = Instantiate  (fadeObj, transform.position, Quaternion.identity) as GameObject;
+		GameObject debris = Instantiate  (fadeObj, transform.position, Quaternion.identity);
 		Destroy (debris, 2f);
 	}
 

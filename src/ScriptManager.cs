@@ -98,7 +98,7 @@ public class ScriptManager : MonoBehaviour {
 	}
 
 	bool CheckPowerUp(string pName){
-		return (PlayerPrefs.GetInt ("Powerup"+pName, 0) >= 1) ? true : false;
+		return PlayerPrefs.GetInt ("Powerup"+pName, 0) >= 1;
 	}
 
 	// Update is called once per frame
@@ -110,7 +110,7 @@ public class ScriptManager : MonoBehaviour {
 	}
 
 	public void DoFade(){
-		GameObject fade = Instantiate (fadeObj, transform.position, Quaternion.identity) as GameObject;
+		GameObject fade = Instantiate (fadeObj, transform.position, Quaternion.identity);
 
 		Destroy (fade, 2);
 	}

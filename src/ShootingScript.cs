@@ -96,7 +96,7 @@ public class ShootingScript : MonoBehaviour {
 	void InstantiatePrefab(GameObject prefab, Transform[] origins, Transform hitObject){
 		
 		foreach (Transform origin in origins) {
-			GameObject obj = Instantiate (prefab, origin.position, prefab.transform.rotation) as GameObject;
+			GameObject obj = Instantiate (prefab, origin.position, prefab.transform.rotation);
 			if (PlayerPrefs.GetInt ("SFX", 1).Equals (0)) {
 				if (obj.GetComponent<AudioSource> ()) {
 					obj.GetComponent<AudioSource> ().enabled = false;
