@@ -92,8 +92,7 @@ public class CreateTutorial : MonoBehaviour
 		description.GetComponent<Text>().text = descriptions[i];
 		yield return new WaitForSeconds(5f);
 		i++;
-		TouchZone[] array = playerButtons;
-		foreach (TouchZone obj in array)
+		foreach (TouchZone obj in playerButtons)
 		{
 			if (i.Equals(3))
 			{
@@ -154,8 +153,7 @@ public class CreateTutorial : MonoBehaviour
 	private void SetJoystickButtonsInStart()
 	{
 		int num = 0;
-		TouchZone[] array = playerButtons;
-		foreach (TouchZone touchZone in array)
+		foreach (TouchZone touchZone in playerButtons)
 		{
 			if (num.Equals(2))
 			{

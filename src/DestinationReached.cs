@@ -114,9 +114,9 @@ public class DestinationReached : MonoBehaviour
 
 	private void SetTargetValues(Transform target, float Range, GameObject AI)
 	{
-		FollowPlayer component = AI.GetComponent<FollowPlayer>();
-		component.canFollowPlayer = false;
-		component.target = target;
-		component.playerRange = Range;
+		FollowPlayer follow = AI.GetComponent<FollowPlayer>();
+		follow.canFollowPlayer = false;
+		follow.target = target;
+		follow.playerRange = Range;
 	}
 }
