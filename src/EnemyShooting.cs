@@ -306,15 +306,15 @@ public class EnemyShooting : MonoBehaviour {
 
 	void SetSound(AudioClip clip, bool isloop, float vol)
 	{
-		AudioSource soundManager = GetComponent<AudioSource>();
+		AudioSource source = GetComponent<AudioSource>();
 		
-		soundManager.clip = clip;
-		soundManager.loop = isloop;
-		soundManager.volume = vol;
+		source.clip = clip;
+		source.loop = isloop;
+		source.volume = vol;
 
-		if (!soundManager.isPlaying)
+		if (!source.isPlaying)
 		{
-			soundManager.Play();
+			source.Play();
 		}
 	}
 

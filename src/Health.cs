@@ -94,7 +94,7 @@ public class Health : MonoBehaviour {
 		}
 		else
 		{
-			SetEnemyComponenetsOff();
+			SetEnemyComponentsOff();
 			
 			CheckWin();
 			
@@ -125,7 +125,7 @@ public class Health : MonoBehaviour {
 		}
 	}
 
-	void SetEnemyComponenetsOff()
+	void SetEnemyComponentsOff()
 	{
 		if (GetComponent<FollowPlayer>()) GetComponent<FollowPlayer>().enabled = false;
 		GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;

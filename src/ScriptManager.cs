@@ -282,7 +282,7 @@ public class ScriptManager : MonoBehaviour {
 		// Each completion awards 30 coins, replays included.
 		PlayerPrefs.SetInt ("TotalCoins", PlayerPrefs.GetInt("TotalCoins", 0) + 30);
 		ConsoliAds.Instance.ShowInterstitial (4);
-		Updatelevel ();
+		UpdateLevel ();
 	}
 
 	public void LevelFailed(){
@@ -292,7 +292,7 @@ public class ScriptManager : MonoBehaviour {
 		ConsoliAds.Instance.ShowInterstitial (5);
 	}
 
-	void Updatelevel(){
+	void UpdateLevel(){
 		print ("win level " + level);
 		int unlockedLevels = PlayerPrefs.GetInt ("UnlockedLevels", 1);
 		// Unlocks the next level only when the highest unlocked level is won, so replaying earlier

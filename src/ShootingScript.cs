@@ -27,23 +27,23 @@ public class ShootingScript : MonoBehaviour {
 	}
 
 	public void DoShooting(){
-		Ray ray2 = Camera.main.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height / 2, 0));
-		Debug.DrawRay (Camera.main.transform.position, ray2.direction, Color.red);
-		RaycastHit hit2;
+		Ray ray = Camera.main.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height / 2, 0));
+		Debug.DrawRay (Camera.main.transform.position, ray.direction, Color.red);
+		RaycastHit hit;
 
 		// Aims through the screen centre; hits farther than shootingRange count as misses.
-		if (Physics.Raycast (ray2, out hit2, shootingRange)) {			
-			if(hit2.transform.root.CompareTag("AI")){
+		if (Physics.Raycast (ray, out hit, shootingRange)) {			
+			if(hit.transform.root.CompareTag("AI")){
 				// Dead AI neither changes the crosshair nor triggers firing.
-				if (hit2.transform.root.GetComponent<Health> ().die) {
+				if (hit.transform.root.GetComponent<Health> ().die) {
 					return;
 				}
 				SetCrossHair (Color.red);
-				HandleDamage (hit2.transform);	
+				HandleDamage (hit.transform);	
 			} else {
 				SetCrossHair (Color.white);
 			}
-			StartShooting (hit2.transform);
+			StartShooting (hit.transform);
 		} else{
 			SetCrossHair (Color.white);
 		}
@@ -54,7 +54,7 @@ public class ShootingScript : MonoBehaviour {
 	}
 
 	public void DoShooting(Transform target){
-		Vector3 myPos = target.position - transform.position;
+		Vector3 direction = target.position - transform.position;
 
 		Vector3 ownPos = rayOrigin.position;
 		// Aim is lowered by 2.4 units when the target is named "Sport Coupe", as the car sits
@@ -65,19 +65,19 @@ public class ShootingScript : MonoBehaviour {
 			ownPos = rayOrigin.position;
 		}
 
-		Debug.DrawRay (ownPos, myPos, Color.red);
-		RaycastHit hit3;
+		Debug.DrawRay (ownPos, direction, Color.red);
+		RaycastHit hit;
 		// Ignores the AI layer and layer 2, so enemies' own colliders never block their shots.
-		int m_LayerMask = ~((1 << LayerMask.NameToLayer ("AI")) | 1 << 2);
-		if (Physics.Raycast (ownPos, myPos, out hit3, shootingRange, m_LayerMask)) {
-			Debug.Log (hit3.transform);
-			if(hit3.transform.root.CompareTag("Player")){
-				if (hit3.transform.root.GetComponent<Health> ().die) {
+		int layerMask = ~((1 << LayerMask.NameToLayer ("AI")) | 1 << 2);
+		if (Physics.Raycast (ownPos, direction, out hit, shootingRange, layerMask)) {
+			Debug.Log (hit.transform);
+			if(hit.transform.root.CompareTag("Player")){
+				if (hit.transform.root.GetComponent<Health> ().die) {
 					return;
 				}
-				HandleDamage (hit3.transform);
+				HandleDamage (hit.transform);
 			}
-			StartShooting (hit3.transform);
+			StartShooting (hit.transform);
 		}
 	}
 

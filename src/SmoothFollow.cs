@@ -24,11 +24,11 @@ public class SmoothFollow : MonoBehaviour {
 	}
 
 	void Update(){
-		float _x = CFInput.GetAxis ("Mouse Y");
+		float mouseY = CFInput.GetAxis ("Mouse Y");
 		if (pController.isAimed) {
 			// Mouse Y moves the pitch, kept inside the current range; yAimMax and yMax are the
 			// lower bounds despite the names.
-			viewAngle -= _x;
+			viewAngle -= mouseY;
 
 			if (viewAngle < yAimMax) {
 				viewAngle = yAimMax;
@@ -36,7 +36,7 @@ public class SmoothFollow : MonoBehaviour {
 				viewAngle = yAimMin;
 			}
 		} else if (!pController.isAimed) {
-			viewAngle -= _x;
+			viewAngle -= mouseY;
 
 			if (viewAngle < yMax) {
 				viewAngle = yMax;
